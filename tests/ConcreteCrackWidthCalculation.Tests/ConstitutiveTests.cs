@@ -30,6 +30,11 @@ namespace ConcreteCrackWidthCalculation.Tests
             Assert.Equal(101, reverse.Count);
             Assert.Equal(0, reverse[0]);
             Assert.Equal(Concrete.Stress(25, -1500), reverse[100], 9);
+
+            var whole = Concrete.AllStress(25, -3000, -2000);
+            Assert.Equal(101, whole.Count);
+            Assert.Equal(Concrete.Stress(25, -2000), whole[0], 9);
+            Assert.Equal(Concrete.Stress(25, -3000), whole[100], 9);
         }
 
         [Fact]

@@ -37,9 +37,9 @@ namespace ConcreteCrackWidthCalculationSource.Constitutive
                 var increment = (microStrainExtTensFibre - microStrainExtCompFibre) / steps;
                 for (int i = 0; i < steps + 1; i++)
                 {
-                    // Whole section compressed: samples step from tension-fibre strain towards
+                    // Whole section compressed: samples step from tension-fibre strain to
                     // compression-fibre strain across the full depth.
-                    var s = microStrainExtTensFibre - increment * (i + 1);
+                    var s = microStrainExtTensFibre - increment * i;
                     stress.Add(Stress(fckdMPa, s));
                 }
                 return new ReadOnlyCollection<double>(stress);
