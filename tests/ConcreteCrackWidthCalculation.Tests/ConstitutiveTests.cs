@@ -44,10 +44,21 @@ namespace ConcreteCrackWidthCalculation.Tests
         }
 
         [Fact]
-        public void SteelStressIsLinearUpToYield()
+        public void SteelStressIsLinearBetweenTheYieldStrains()
         {
-            Assert.Equal(200, Steel.Stress(200000, 400000, 415, 1000), 9);
-            Assert.Equal(0.87 * 415, Steel.Stress(200000, 400000, 415, 3000), 9);
+            Assert.Equal(200, Steel.Stress(200000, 200000, 415, 1000), 9);
+            Assert.Equal(0.87 * 415, Steel.Stress(200000, 200000, 415, 3000), 9);
+            Assert.Equal(-200, Steel.Stress(200000, 200000, 415, -1000), 9);
+            Assert.Equal(-0.87 * 415, Steel.Stress(200000, 200000, 415, -3000), 9);
+        }
+
+        [Fact]
+        public void DoubleReinforcedBalancesForcesInNewtonsAndMillimetres()
+        {
+            // Neutral axis 100 mm: compression steel at 0.00231 strain and 200000 MPa, and a
+            // concrete block 80 mm deep over the 1000 mm width, against yielded tension steel.
+            double expected = 376.99111843077515 * 0.00231 * 200000 + 80 * 1000 * 0.85 * 35 - 753.9822368615503 * 500;
+            Assert.Equal(expected, new DoubleReinforced().Calculate(100), 6);
         }
     }
 }

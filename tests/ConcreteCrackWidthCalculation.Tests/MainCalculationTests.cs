@@ -48,9 +48,12 @@ namespace ConcreteCrackWidthCalculation.Tests
             Assert.Equal(-100, mc.RF.SumationOfAxialForce, 2);
             Assert.Equal(mc.FM.MomentOfTheSectionWrtNeutralAxis, mc.RM.SumationOfMomentWrtNeutralAxis, 2);
             Assert.True(mc.SD.NormalNeutralAxis);
-            Assert.Equal(157.5, mc.NA.DepthOfNeutralAxisFromExtremeCompressionFibre, 1);
+            Assert.Equal(161.4, mc.NA.DepthOfNeutralAxisFromExtremeCompressionFibre, 1);
             Assert.InRange(mc.NA.DepthOfNeutralAxisFromExtremeCompressionFibre, mc.CR.EffectiveCover, mc.BS.EffectiveDepthOfTheSecton);
             Assert.True(mc.SS.StressAtTensionReinforcement < 0.87 * 415);
+            // Compression steel works at the same 200000 MPa modulus as tension steel.
+            Assert.Equal(200000, mc.MT.CompressionReinforcementElasticModulus);
+            Assert.Equal(mc.SD.StrainAtCompressionReinforcement * 0.2, mc.SS.StressAtCompressionReinforcement, 9);
         }
 
         [Fact]

@@ -162,9 +162,7 @@ namespace ConcreteCrackWidthCalculationSource.Calculation
             SS.StressAtExtremeTensionFibre = Concrete.Stress(MT.ConcreteGrade, SD.StrainAtExtremeTensionFibre);//Mpa
 
             SS.StressAtTensionReinforcement = Steel.Stress(MT.TensionReinforcementElasticModulus, MT.CompressionReinforcementElasticModulus, MT.SteelGrade, SD.StrainAtTensionReinforcement); //Mpa
-            // Compression steel stress is doubled here in addition to the doubled modulus held by
-            // Material.
-            SS.StressAtCompressionReinforcement = 2.0 * Steel.Stress(MT.TensionReinforcementElasticModulus, MT.CompressionReinforcementElasticModulus, MT.SteelGrade, SD.StrainAtCompressionReinforcement); //Mpa
+            SS.StressAtCompressionReinforcement = Steel.Stress(MT.TensionReinforcementElasticModulus, MT.CompressionReinforcementElasticModulus, MT.SteelGrade, SD.StrainAtCompressionReinforcement); //Mpa
         }
 
         private void MomentCalculation()

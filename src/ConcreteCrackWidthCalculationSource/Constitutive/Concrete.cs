@@ -79,13 +79,13 @@ namespace ConcreteCrackWidthCalculationSource.Constitutive
             if (list.Count == 0)
                 return 0;
             int N = list.Count;
-            // Mean times (N - 1) equals the trapezoid area plus half the end samples, so it is the
-            // area denominator in sample-spacing units.
-            double area = list.Average() * (N - 1);
+            // Trapezoid area in sample-spacing units, summed with the moments below.
+            double area = 0;
             double sum = 0;
             for (int i = 1; i < N; i++)
             {
                 var height = 0.5 * (list[i - 1] + list[i]);
+                area += height;
                 sum += height * (i - 0.5);
             }
             // Divides by (N - 1) so the result is a fraction between 0 and 1 of the depth, not a
@@ -152,8 +152,8 @@ namespace ConcreteCrackWidthCalculationSource.Constitutive
 
         public SingleReinforced()
         {
-            Width = 1;//m
-            OverallDepth = 0.25;//m
+            Width = 1000;//mm
+            OverallDepth = 250;//mm
             EffectiveTensionCover = 40.5;//mm
 
             EffectiveDepth = OverallDepth - EffectiveTensionCover;
@@ -189,8 +189,8 @@ namespace ConcreteCrackWidthCalculationSource.Constitutive
 
         public DoubleReinforced()
         {
-            Width = 1;//m
-            OverallDepth = 0.25;//m
+            Width = 1000;//mm
+            OverallDepth = 250;//mm
             EffectiveTensionCover = 40.5;//mm
             EffectiveCompressionCover = 23;//mm
 
@@ -206,7 +206,7 @@ namespace ConcreteCrackWidthCalculationSource.Constitutive
             // Compression steel strain from a 0.003 extreme-fibre strain and linear strain over
             // depth.
             double strainCompFbr = .003 * (NeutralAxis - EffectiveCompressionCover) / NeutralAxis;
-            double CompReinfForce = CompressionReinforcementArea * strainCompFbr * 500;
+            double CompReinfForce = CompressionReinforcementArea * strainCompFbr * 200000;
 
             double depth = .8 * NeutralAxis;
             //Stress Block     
@@ -225,8 +225,9 @@ namespace ConcreteCrackWidthCalculationSource.Constitutive
             double strain = microStrain / 1000000;
             // Yield strain uses 0.87 Fy. Example: Fy 500 and E 200000 give 0.0021775.
             var yeildStrain = .87 * FyMPa / TensE_MPa;
-            // Only the upper bound is tested, so any strain below yield, compression included,
-            // stays linear.
+            // Linear between the yield strains, capped at 0.87 Fy in tension and in compression.
+            if (strain <= -yeildStrain)
+                return -.87 * FyMPa;
             if (strain < yeildStrain)
                 return strain * TensE_MPa;
             return .87 * FyMPa;

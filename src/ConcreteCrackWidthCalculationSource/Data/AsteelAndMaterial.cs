@@ -64,8 +64,7 @@ namespace ConcreteCrackWidthCalculationSource.Data
         public Material()
         {
             this.TensionReinforcementElasticModulus = 200000;
-            // Compression modulus is always twice the tension modulus, 400000 against 200000.
-            this.CompressionReinforcementElasticModulus = 2 * this.TensionReinforcementElasticModulus;
+            this.CompressionReinforcementElasticModulus = this.TensionReinforcementElasticModulus;
         }
     }
     public class TensionReinforcement
