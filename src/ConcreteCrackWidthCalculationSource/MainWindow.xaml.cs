@@ -120,7 +120,7 @@ namespace ConcreteCrackWidthCalculationSource
             double w = 100 * MC.RF.ForceAtCompressionReinforcement / maxForce;
             double y = this.topY + this.higY * MC.CR.EffectiveCover / MC.BS.OverallDepthOfTheSection;
 
-            this.TensionReinforcementCnv.Margin = new Thickness(25, y, 0, 0);
+            this.CompressionReinforcementCnv.Margin = new Thickness(25, y, 0, 0);
             if (CompressionReinforcementArrow != null) this.SectionCanvas.Children.Remove(CompressionReinforcementArrow);
             CompressionReinforcementArrow = DrawLinkArrow(new Point(210 - w, y + 4), new Point(210, y + 4));
             this.SectionCanvas.Children.Add(CompressionReinforcementArrow);
@@ -131,7 +131,7 @@ namespace ConcreteCrackWidthCalculationSource
             double w = 100 * MC.RF.ForceAtTensionReinforcement / maxForce;
             double y = this.topY + this.higY * MC.BS.EffectiveDepthOfTheSecton / MC.BS.OverallDepthOfTheSection;
 
-            this.CompressionReinforcementCnv.Margin = new Thickness(25, y, 0, 0);
+            this.TensionReinforcementCnv.Margin = new Thickness(25, y, 0, 0);
             if (TensionReinforcementArrow != null) this.SectionCanvas.Children.Remove(TensionReinforcementArrow);
             TensionReinforcementArrow = DrawLinkArrow(new Point(210 - w, y + 4), new Point(210, y + 4));
             this.SectionCanvas.Children.Add(TensionReinforcementArrow);
@@ -522,8 +522,7 @@ namespace ConcreteCrackWidthCalculationSource
         {
             try
             {
-                // StreamWriter creates or overwrites the file. A write error is only traced, so
-                // the user is not told that the save failed.
+                // StreamWriter creates or overwrites the file. A write error is traced and shown.
                 using (TextWriter writer = new StreamWriter(this.OpenedFileName))
                 {
                     // Write Section data
@@ -550,6 +549,7 @@ namespace ConcreteCrackWidthCalculationSource
             catch (Exception e)
             {
                 Trace.Write(e.ToString());
+                MessageBox.Show("File Not Saved!! \n" + e.Message);
             }
         }
 
@@ -587,10 +587,11 @@ namespace ConcreteCrackWidthCalculationSource
                     // so the loop continues to the first ReadLine.
                     do
                     {
-                        // RemoveEmptyEntries together with the check for exactly two parts skips
-                        // blank lines, lines with an empty value, and lines with extra commas.
+                        // Only the first comma splits, so a value written with a decimal comma
+                        // stays whole. RemoveEmptyEntries together with the check for exactly two
+                        // parts skips blank lines and lines with an empty value.
                         // Unknown labels fall through the switch unchanged.
-                        string[] arr = line.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] arr = line.Split(new string[] { "," }, 2, StringSplitOptions.RemoveEmptyEntries);
                         if (arr.Length != 2) continue;
                         switch (arr[0])
                         {
