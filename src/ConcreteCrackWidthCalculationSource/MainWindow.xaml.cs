@@ -298,8 +298,7 @@ namespace ConcreteCrackWidthCalculationSource
             group.Children.Add(line);
 
             // A black fill makes the triangle solid, while the shaft is drawn by the stroke.
-            var path = new System.Windows.Shapes.Path { Data = group, StrokeThickness = 2, Stroke = Brushes.Black, Fill = Brushes.Black };
-            return path;
+            return new System.Windows.Shapes.Path { Data = group, StrokeThickness = 2, Stroke = Brushes.Black, Fill = Brushes.Black };
         }
         #endregion
 

@@ -57,12 +57,11 @@ namespace ConcreteCrackWidthCalculationSource.Calculation
             {
                 learningRateInit = learningRateInit * ratio;
                 // Strains pass by ref, so each round starts from where the previous one stopped.
-                var Tuple = ForceMomentAdjust(ref compStrn1, ref tensStrn1, learningRateInit);
-                RF.ErrorOfAxialForce = Tuple.Item1;
-                RM.ErrorOfMomentWrtNeutralAxis = Tuple.Item2;
+                var errors = ForceMomentAdjust(ref compStrn1, ref tensStrn1, learningRateInit);
+                RF.ErrorOfAxialForce = errors.Item1;
+                RM.ErrorOfMomentWrtNeutralAxis = errors.Item2;
             }
-            double err = Math.Abs(RF.ErrorOfAxialForce) + Math.Abs(RM.ErrorOfMomentWrtNeutralAxis);
-            return err;
+            return Math.Abs(RF.ErrorOfAxialForce) + Math.Abs(RM.ErrorOfMomentWrtNeutralAxis);
         }
 
         private Tuple<double, double> ForceMomentAdjust(ref double compStrn1, ref double tensStrn1, double learningRate)
@@ -228,10 +227,8 @@ namespace ConcreteCrackWidthCalculationSource.Calculation
 
         public static double ConvertToDouble(string text)
         {
-            double value;
             // Any unparsable text becomes 0 without notice.
-            try { value = Convert.ToDouble(text); } catch { value = 0; }
-            return value;
+            try { return Convert.ToDouble(text); } catch { return 0; }
         }
 
         public void CalculateSectionData()

@@ -213,8 +213,7 @@ namespace ConcreteCrackWidthCalculationSource.Constitutive
             double CompConcForce = depth * Width * .85 * 35;
 
             // Zero when concrete plus compression steel force balances the tension steel force.
-            double Error = (CompConcForce + CompReinfForce) - TensionReinforcementForce;
-            return Error;
+            return (CompConcForce + CompReinfForce) - TensionReinforcementForce;
         }
 
     }
